@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Drawing;
 using System.Xml;
+using System.Xml.Serialization;
 using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
@@ -35,7 +36,7 @@ namespace PocketWoot
 		private bool isWootOff;
 		/// <summary>
 		/// URL of the last picture fetched. The picture is downloaded again only when the feed
-		/// names a different URL.
+		/// names a different URL, or after the picture was cleared.
 		/// </summary>
 		private string thumbnailURL_Old;
 		
@@ -100,11 +101,11 @@ namespace PocketWoot
 			mnuMain.MenuItems.Add(mnuAbout);
 			Menu = mnuMain;
 			
-			// CodeBase is the executable's path. Cutting at the last backslash keeps its folder,
-			// so \Program Files\PocketWoot\PocketWoot.exe becomes \Program
+			// CodeBase is the executable's location as a URI. Its folder, as a local path, gets
+			// settings.xml, so \Program Files\PocketWoot\PocketWoot.exe becomes \Program
 			// Files\PocketWoot\settings.xml.
 			settingPath = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
-			settingPath = settingPath.Substring(0, settingPath.LastIndexOf("\\")) + "\\settings.xml";
+			settingPath = Path.Combine(Path.GetDirectoryName(new Uri(settingPath).LocalPath), "settings.xml");
 
 			// Must exist before reloadWoot runs below, because reloadWoot reads allowData.
 			appSettings = new Settings();
@@ -120,9 +121,13 @@ namespace PocketWoot
 		
 		private void getSettingsFromFile()
 		{
+			using(FileStream settingFile = File.OpenRead(settingPath))
+				appSettings = (Settings)new XmlSerializer(typeof(Settings)).Deserialize(settingFile);
 		}
 		private void putSettingsToFile()
 		{
+			using(FileStream settingFile = File.Create(settingPath))
+				new XmlSerializer(typeof(Settings)).Serialize(settingFile, appSettings);
 		}
 		private void applySettings()
 		{
@@ -183,6 +188,7 @@ namespace PocketWoot
 				lblCondition.Text = "";
 				lblPubDate.Text = "";
 				pictBox.Image = null;
+				thumbnailURL_Old = null;
 				lblSoldout.Text = "";
 				lblWootoff.Text = "";
 				isWootOff = false;
@@ -197,7 +203,8 @@ namespace PocketWoot
 					// returns null), a flag that is not a boolean, or a number out of range.
 					XmlDocument xd = new XmlDocument();
 					xd.Load(currentFeed);
-					lblTitle.Text = xd.GetElementsByTagName("title")[0].InnerText;
+					// The deal's title is the item's, not the channel's.
+					lblTitle.Text = xd.GetElementsByTagName("item")[0]["title"].InnerText;
 					// Element names are matched together with their prefix, so the feed must use
 					// the woot: prefix exactly. The first match in document order is taken.
 					lblPrice.Text = xd.GetElementsByTagName("woot:price")[0].InnerText;
@@ -254,6 +261,7 @@ namespace PocketWoot
 					lblCondition.Text = "";
 					lblPubDate.Text = "";
 					pictBox.Image = null;
+					thumbnailURL_Old = null;
 					lblSoldout.Text = "";
 					lblWootoff.Text = "";
 					isWootOff = false;
