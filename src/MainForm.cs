@@ -43,6 +43,7 @@ namespace PocketWoot
 		private System.Windows.Forms.PictureBox pictBox;
 		private System.Windows.Forms.Label lblPubDate;
 		private System.Windows.Forms.ProgressBar progressBar;
+		private System.Windows.Forms.Timer refreshTimer;
 		private string currentFeed;
 		
 		private Settings appSettings;
@@ -129,13 +130,29 @@ namespace PocketWoot
 			using(FileStream settingFile = File.Create(settingPath))
 				new XmlSerializer(typeof(Settings)).Serialize(settingFile, appSettings);
 		}
+		/// <summary>
+		/// Sets the auto-refresh timer from the woot-off interval while a woot-off is on, else
+		/// from the normal one. An interval of 0 turns it off.
+		/// </summary>
 		private void applySettings()
 		{
+			int interval;
+			bool isMinutes;
 			if(isWootOff)
 			{
+				interval = appSettings.wootoffRefreshInterval;
+				isMinutes = appSettings.wootoffRefreshIsMinutes;
 			}
 			else
 			{
+				interval = appSettings.autoRefreshInterval;
+				isMinutes = appSettings.autoRefreshIsMinutes;
+			}
+			refreshTimer.Enabled = false;
+			if(interval > 0)
+			{
+				refreshTimer.Interval = interval * (isMinutes ? 60000 : 1000);
+				refreshTimer.Enabled = true;
 			}
 		}
 		
@@ -145,6 +162,10 @@ namespace PocketWoot
 			Application.Exit();
 		}
 		void mnuRefresh_Click(object sender, EventArgs e)
+		{
+			reloadWoot();
+		}
+		void RefreshTimerTick(object sender, EventArgs e)
 		{
 			reloadWoot();
 		}
@@ -268,6 +289,8 @@ namespace PocketWoot
 					progressBar.Value = 0;
 				}
 			}
+			// The timer follows the woot-off state this refresh found.
+			applySettings();
 		}
 		
 		
@@ -293,6 +316,8 @@ namespace PocketWoot
 			this.progressBar = new System.Windows.Forms.ProgressBar();
 			this.lblPubDate = new System.Windows.Forms.Label();
 			this.pictBox = new System.Windows.Forms.PictureBox();
+			this.components = new System.ComponentModel.Container();
+			this.refreshTimer = new System.Windows.Forms.Timer(this.components);
 			this.SuspendLayout();
 			// 
 			// lblTitle
@@ -362,6 +387,10 @@ namespace PocketWoot
 			this.pictBox.SizeMode = PictureBoxSizeMode.StretchImage;			
 			this.pictBox.TabIndex = 8;
 			this.pictBox.TabStop = false;
+			// 
+			// refreshTimer
+			// 
+			this.refreshTimer.Tick += new System.EventHandler(this.RefreshTimerTick);
 			// 
 			// MainForm
 			// 

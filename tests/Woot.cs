@@ -98,5 +98,17 @@ namespace PocketWoot.Tests
 		{
 			Get<MenuItem>(form, menuItem).PerformClick();
 		}
+
+		/// <summary>Pumps messages until done holds or the time runs out; returns done().</summary>
+		public static bool WaitFor(Func<bool> done, int milliseconds)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+			while(!done() && DateTime.Now < end)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			return done();
+		}
 	}
 }
