@@ -26,7 +26,7 @@ namespace PocketWoot.Tests
 	{
 		public const string WootHost = "www.woot.com";
 		public const string ShirtHost = "shirt.woot.com";
-		public static readonly string Folder = Path.Combine(Path.GetTempPath(), "pocketwoot-tests-" + Guid.NewGuid());
+		public static readonly string Folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "woot");
 		static readonly string settingPath = Path.Combine(Path.GetDirectoryName(new Uri(typeof(MainForm).Assembly.CodeBase).LocalPath), "settings.xml");
 		static Process server;
 
@@ -36,10 +36,12 @@ namespace PocketWoot.Tests
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
+			if(Directory.Exists(Folder))
+				Directory.Delete(Folder, true);
 			Directory.CreateDirectory(Folder);
 			string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server.py");
 			server = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" " + port + " \"" + Folder + "\"") { UseShellExecute = false });
-			AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill();
+			AppDomain.CurrentDomain.DomainUnload += (s, e) => server.Kill();
 			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 			for(int i = 0; i < 100; i++)
 			{
