@@ -172,7 +172,13 @@ namespace PocketWoot
 		void mnuSettings_Click(object sender, EventArgs e)
 		{
 			frmSettings newSettings = new frmSettings();
-			newSettings.ShowDialog();
+			newSettings.putSettings(appSettings);
+			if(newSettings.ShowDialog() == DialogResult.OK)
+			{
+				appSettings = newSettings.getSettings();
+				putSettingsToFile();
+				applySettings();
+			}
 		}
 		void mnuAbout_Click(object sender, EventArgs e)
 		{

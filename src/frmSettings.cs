@@ -68,13 +68,48 @@ namespace PocketWoot
 			SystemState pConnectionsDesktop = new SystemState(SystemProperty.ConnectionsDesktopCount);
 			lblDebug3.Text = "Desktop count: " + pConnectionsDesktop.CurrentValue.ToString();
 		}
+		/// <summary>
+		/// Stores the controls into the settings object and closes with OK. A checked interval
+		/// that is not a whole number above 0 stores nothing and keeps the dialog open.
+		/// </summary>
 		void mnuOK_Click(object sender, EventArgs e)
 		{
-			this.Close();
+			int normalInterval, wootoffInterval;
+			bool normalIsMinutes, wootoffIsMinutes;
+			if(!getInterval(chkAutoNormal, txtIntervalNormal, cboIntervalNormal, out normalInterval, out normalIsMinutes)
+			   || !getInterval(chkAutoWootoff, txtIntervalWootoff, cboIntervalWootoff, out wootoffInterval, out wootoffIsMinutes))
+			{
+				MessageBox.Show("Each auto-refresh interval must be a whole number above 0.");
+				return;
+			}
+			_settings.allowData = chkAllowData.Checked;
+			_settings.autoRefreshInterval = normalInterval;
+			_settings.autoRefreshIsMinutes = normalIsMinutes;
+			_settings.wootoffRefreshInterval = wootoffInterval;
+			_settings.wootoffRefreshIsMinutes = wootoffIsMinutes;
+			this.DialogResult = DialogResult.OK;
 		}
 		void mnuCancel_Click(object sender, EventArgs e)
 		{
-			this.Close();
+			this.DialogResult = DialogResult.Cancel;
+		}
+		/// <summary>
+		/// The reverse of putSettings for one interval: 0 when its box is unchecked, else the
+		/// number in its unit (seconds as they are, minutes with the minutes flag, hours as minutes
+		/// with the minutes flag). False when the number is not a whole number above 0.
+		/// </summary>
+		bool getInterval(CheckBox chkAuto, TextBox txtInterval, ComboBox cboInterval, out int interval, out bool isMinutes)
+		{
+			interval = 0;
+			isMinutes = false;
+			if(!chkAuto.Checked)
+				return true;
+			if(!int.TryParse(txtInterval.Text, out interval) || interval <= 0)
+				return false;
+			isMinutes = cboInterval.SelectedIndex > 0;
+			if(cboInterval.SelectedIndex == 2)
+				interval *= 60;
+			return true;
 		}
 		
 		
@@ -112,10 +147,10 @@ namespace PocketWoot
 				}
 				else
 				{
-					// With the minutes flag, the stored number is divided by 60 using integer
-					// division and unit index 2 is chosen. For example, 900 shows as 15 and 90
-					// shows as 1.
-					if(_settings.autoRefreshInterval/60 == _settings.autoRefreshInterval/60)
+					// With the minutes flag, whole hours are divided by 60 and shown with unit
+					// index 2; other minutes are shown unchanged with unit index 1. For example,
+					// 900 shows as 15 hours and 90 shows as 90 minutes.
+					if(_settings.autoRefreshInterval % 60 == 0)
 					{
 						chkAutoNormal.Checked = true;
 						txtIntervalNormal.Text = Convert.ToString(_settings.autoRefreshInterval/60);
@@ -155,7 +190,7 @@ namespace PocketWoot
 				}
 				else
 				{
-					if(_settings.wootoffRefreshInterval/60 == _settings.wootoffRefreshInterval/60)
+					if(_settings.wootoffRefreshInterval % 60 == 0)
 					{
 						chkAutoWootoff.Checked = true;
 						txtIntervalWootoff.Text = Convert.ToString(_settings.wootoffRefreshInterval/60);
@@ -255,6 +290,7 @@ namespace PocketWoot
 			// 
 			// cboIntervalNormal
 			// 
+			this.cboIntervalNormal.Items.AddRange(new object[] {"seconds", "minutes", "hours"});
 			this.cboIntervalNormal.Location = new System.Drawing.Point(135, 87);
 			this.cboIntervalNormal.Name = "cboIntervalNormal";
 			this.cboIntervalNormal.Size = new System.Drawing.Size(91, 21);
@@ -262,6 +298,7 @@ namespace PocketWoot
 			// 
 			// cboIntervalWootoff
 			// 
+			this.cboIntervalWootoff.Items.AddRange(new object[] {"seconds", "minutes", "hours"});
 			this.cboIntervalWootoff.Location = new System.Drawing.Point(135, 145);
 			this.cboIntervalWootoff.Name = "cboIntervalWootoff";
 			this.cboIntervalWootoff.Size = new System.Drawing.Size(91, 21);

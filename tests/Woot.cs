@@ -101,6 +101,24 @@ namespace PocketWoot.Tests
 			Get<MenuItem>(form, menuItem).PerformClick();
 		}
 
+		/// <summary>
+		/// Runs act on the first visible open form that match accepts, once the message loop of a
+		/// modal dialog goes idle; register it before opening the dialog.
+		/// </summary>
+		public static void WhenShown(Func<Form, bool> match, Action<Form> act)
+		{
+			EventHandler idle = null;
+			idle = (s, e) =>
+			{
+				Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
+				if(shown == null)
+					return;
+				Application.Idle -= idle;
+				act(shown);
+			};
+			Application.Idle += idle;
+		}
+
 		/// <summary>Pumps messages until done holds or the time runs out; returns done().</summary>
 		public static bool WaitFor(Func<bool> done, int milliseconds)
 		{
