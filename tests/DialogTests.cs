@@ -89,5 +89,26 @@ namespace PocketWoot.Tests
 			}
 			Assert.Equal(before, File.ReadAllText(SettingPath));
 		}
+
+		[Fact]
+		public void AboutShowsTheLicenceAndCloses()
+		{
+			WriteSettings(new Settings());
+			using(MainForm form = new MainForm())
+			{
+				string licence = null;
+				frmAbout shown = null;
+				WhenShown(f => f is frmAbout, about =>
+				{
+					shown = (frmAbout)about;
+					licence = Get<TextBox>(about, "txtLicense").Text;
+					Get<Button>(about, "btnClose").PerformClick();
+				});
+				Click(form, "mnuAbout");
+				Assert.StartsWith("GNU GENERAL PUBLIC LICENSE", licence.Trim());
+				Assert.Contains("Version 2, June 1991", licence);
+				Assert.False(shown.Visible);
+			}
+		}
 	}
 }
