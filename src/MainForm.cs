@@ -314,6 +314,7 @@ namespace PocketWoot
 		
 		void InitializeComponent()
 		{
+			this.components = new System.ComponentModel.Container();
 			this.lblTitle = new System.Windows.Forms.Label();
 			this.lblPrice = new System.Windows.Forms.Label();
 			this.lblCondition = new System.Windows.Forms.Label();
@@ -322,7 +323,6 @@ namespace PocketWoot
 			this.progressBar = new System.Windows.Forms.ProgressBar();
 			this.lblPubDate = new System.Windows.Forms.Label();
 			this.pictBox = new System.Windows.Forms.PictureBox();
-			this.components = new System.ComponentModel.Container();
 			this.refreshTimer = new System.Windows.Forms.Timer(this.components);
 			this.SuspendLayout();
 			// 
