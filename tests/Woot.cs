@@ -27,7 +27,7 @@ namespace PocketWoot.Tests
 		public const string WootHost = "www.woot.com";
 		public const string ShirtHost = "shirt.woot.com";
 		public static readonly string Folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "woot");
-		static readonly string settingPath = Path.Combine(Path.GetDirectoryName(new Uri(typeof(MainForm).Assembly.CodeBase).LocalPath), "settings.xml");
+		public static readonly string SettingPath = Path.Combine(Path.GetDirectoryName(new Uri(typeof(MainForm).Assembly.CodeBase).LocalPath), "settings.xml");
 		static Process server;
 
 		static Woot()
@@ -71,17 +71,15 @@ namespace PocketWoot.Tests
 			File.Delete(Path.Combine(Folder, host, "salerss.aspx"));
 		}
 
-		public static string SettingPath { get { return settingPath; } }
-
 		public static void WriteSettings(Settings settings)
 		{
-			using(FileStream file = File.Create(settingPath))
+			using(FileStream file = File.Create(SettingPath))
 				new XmlSerializer(typeof(Settings)).Serialize(file, settings);
 		}
 
 		public static Settings ReadSettings()
 		{
-			using(FileStream file = File.OpenRead(settingPath))
+			using(FileStream file = File.OpenRead(SettingPath))
 				return (Settings)new XmlSerializer(typeof(Settings)).Deserialize(file);
 		}
 
