@@ -252,9 +252,18 @@ namespace PocketWoot
 						thumbnailResponse = (HttpWebResponse)thumbnailRequest.GetResponse();
 						thumbnailStream = thumbnailResponse.GetResponseStream();
 						
-						pictBox.Image = new Bitmap((Stream)thumbnailStream);
-
-						thumbnailStream.Close();
+						Image thumbnailOld = pictBox.Image;
+						try
+						{
+							pictBox.Image = new Bitmap((Stream)thumbnailStream);
+						}
+						finally
+						{
+							thumbnailStream.Close();
+							thumbnailResponse.Close();
+						}
+						if(thumbnailOld != null)
+							thumbnailOld.Dispose();
 					}
 					string temp = xd.GetElementsByTagName("woot:soldout")[0].InnerText;
 					if(Convert.ToBoolean(temp))

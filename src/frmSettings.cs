@@ -131,7 +131,7 @@ namespace PocketWoot
 				txtIntervalNormal.Text = "15";
 				txtIntervalNormal.Enabled = false;
 				cboIntervalNormal.SelectedIndex = 0;
-				cboIntervalNormal.Enabled = true;
+				cboIntervalNormal.Enabled = false;
 			}
 			else
 			{
@@ -176,7 +176,7 @@ namespace PocketWoot
 				txtIntervalWootoff.Text = "15";
 				txtIntervalWootoff.Enabled = false;
 				cboIntervalWootoff.SelectedIndex = 0;
-				cboIntervalWootoff.Enabled = true;
+				cboIntervalWootoff.Enabled = false;
 			}
 			else
 			{
