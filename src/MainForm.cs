@@ -255,7 +255,7 @@ namespace PocketWoot
 						Image thumbnailOld = pictBox.Image;
 						try
 						{
-							pictBox.Image = new Bitmap((Stream)thumbnailStream);
+							pictBox.Image = new Bitmap(thumbnailStream);
 						}
 						finally
 						{
