@@ -59,7 +59,7 @@ namespace PocketWoot
 		/// Shows all three connection counts, including the overall count, which reloadWoot does
 		/// not use; reloadWoot only adds the network and desktop counts.
 		/// </summary>
-		void Form1Load(object sender, System.EventArgs e)
+		void FrmSettingsLoad(object sender, System.EventArgs e)
 		{
 			SystemState pConnections = new SystemState(SystemProperty.ConnectionsCount);
 			lblDebug1.Text = "Connections count: " + pConnections.CurrentValue.ToString();
@@ -381,7 +381,7 @@ namespace PocketWoot
 			this.Controls.Add(this.chkAllowData);
 			this.Name = "frmSettings";
 			this.Text = "PocketWoot";
-			this.Load += new System.EventHandler(this.Form1Load);
+			this.Load += new System.EventHandler(this.FrmSettingsLoad);
 			this.ResumeLayout(false);
 		}
 		#endregion
