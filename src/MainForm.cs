@@ -16,8 +16,6 @@ namespace PocketWoot
 	/// </summary>
 	public class MainForm : System.Windows.Forms.Form
 	{
-		#region Designer-generated methods
-		
 		private const string wootRSS = "http://www.woot.com/salerss.aspx";
 		private const string shirtRSS = "http://shirt.woot.com/salerss.aspx";
 		
@@ -309,6 +307,7 @@ namespace PocketWoot
 		}
 		
 		
+		#region Designer-generated methods
 		protected override void Dispose(bool disposing)
 		{
 			if(disposing)

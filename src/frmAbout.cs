@@ -10,7 +10,6 @@ namespace PocketWoot
 	/// </summary>
 	public class frmAbout : System.Windows.Forms.Form
 	{
-		#region Designer-generated methods
 		private System.Windows.Forms.Label lblHeader;
 		private System.Windows.Forms.Label lblLicense;
 		private System.Windows.Forms.Label lblWarranty;
@@ -27,6 +26,7 @@ namespace PocketWoot
 		{
 			Close();
 		}
+		#region Designer-generated methods
 		protected override void Dispose(bool disposing)
 		{
 			if(disposing)

@@ -11,8 +11,6 @@ namespace PocketWoot
 	/// </summary>
 	public class frmSettings : System.Windows.Forms.Form
 	{
-		#region Designer-generated methods
-
 		private System.Windows.Forms.MainMenu mnuMain;
 		private System.Windows.Forms.MenuItem mnuOK;
 		private System.Windows.Forms.MenuItem mnuCancel;
@@ -227,6 +225,7 @@ namespace PocketWoot
 			txtIntervalWootoff.Enabled = chkAutoWootoff.Checked;
 			cboIntervalWootoff.Enabled = chkAutoWootoff.Checked;	
 		}
+		#region Designer-generated methods
 		protected override void Dispose(bool disposing)
 		{
 			if(disposing)
